@@ -36,6 +36,11 @@ public class CoinsManager : Service<CoinsManager>
 
 	private void OnVideoAdResult(CTE.ADVERTISE_CODE code)
 	{
+		if (code == CTE.ADVERTISE_CODE.VIDEO_REWARD_OK)
+		{
+			AddCoins(Service<Database>.Instance.Purchases.Find(p => p.Id == "watchvideo").Coins);
+			Save();
+		}
 	}
 
 	/// <summary>

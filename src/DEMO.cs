@@ -164,7 +164,7 @@ public class DEMO : MonoBehaviour
 
         cor = INTRASERVICE.Ajax_IsReady()? Color.green : Color.red;
         if (Button("SHARE", Color.green)) { INTRASERVICE.Share_Image(); }
-        if (Button("PROMO", cor)){ INTRASERVICE.Ajax_GoToRateLink(); }
+        if (Button("PROMO", cor)){ INTRASERVICE.Ajax_GoToPromoLink(INTRASERVICE.Ajax_GetPromoLink()); }
         if (Button("RATE", cor)) { INTRASERVICE.Ajax_GoToRateLink(); }
         Button("");
 

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CTE;
-using KEY;
+using static CTE;
+using static KEY;
 
 public class Database : Service<Database>
 {
@@ -22,6 +22,12 @@ public class Database : Service<Database>
         Purchases.Add(new PurchaseData { Name = "1500 Coins", ItemKey = InAPP_ITEM.sb_coins_tier1,       Coins = 1500,  Currency = "$", Price = 0.99f, Id = "coins1500",  IconResource = "buycoins1" });
         Purchases.Add(new PurchaseData { Name = "5000 Coins", ItemKey = InAPP_ITEM.sb_coins_tier3,       Coins = 5000,  Currency = "$", Price = 2.99f, Id = "coins5000",  IconResource = "buycoins3" });
         Purchases.Add(new PurchaseData { Name = "12500 Coins", ItemKey = InAPP_ITEM.sb_coins_tier6,      Coins = 12500, Currency = "$", Price = 5.99f, Id = "coins12500", IconResource = "buycoins6" });
+        Purchases.Add(new PurchaseData { Name = "Restore Purchases", Id = "restorepurchases", IconResource = "restorepurchases" });
+
+        foreach (OWN.SKIN skin in System.Enum.GetValues(typeof(OWN.SKIN)))
+        {
+            Collectables.Add(new PlayerSkinData { Id = skin.ToString(), OwnedItem = skin, Name = skin.ToString(), Description = "A new look for the bat.", Cost = (int)skin * 500, IconResource = skin.ToString() });
+        }
 
         StartCoroutine(getMoregames());
 

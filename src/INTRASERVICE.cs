@@ -258,10 +258,6 @@ public class INTRASERVICE : MonoBehaviour
         if( Service<ServiceStartApp>.Instance.IsVideoReady() == true ) 
         {
             Debug.LogError( "# # # (INTRASERVICE) Star Video OUT LOOP 'StartApp'" );
-            // In this path StartApp's Play is called here and then again inside
-            // AdsVideo_Play_StartApp, so the video counters below go up once while Play runs
-            // twice.
-            Service<ServiceStartApp>.Instance.Play();
             AdsVideo_Play_StartApp();
             video_button_debaunce = ( 2.0f ); // RETICENCE to INTERSTITIAL SHOW up
             return;
@@ -274,10 +270,9 @@ public class INTRASERVICE : MonoBehaviour
 
         if( Service<ServiceUnityAds>.Instance.IsVideoReady() == false )
         {
+            return false;
         }
 
-        // Counters go up before Play is called, so a video that fails to start still counts as
-        // shown.
         INTRASERVICE.Ajax_PPrefIntAdd( CTE.PPref.Int_VideoShow, 1 );
         INTRASERVICE.Ajax_PPrefIntAdd( CTE.PPref.Int_VideoShow_UnityAds, 1 );
 
@@ -413,6 +408,8 @@ public class INTRASERVICE : MonoBehaviour
     // 
     public static void AdsBanner_Show()
     {
+        AdsBanner_Show_StartApp();
+        AdsBanner_Show_AdMob();
     }
 
     public static void AdsBanner_Show_StartApp()
@@ -530,9 +527,7 @@ public class INTRASERVICE : MonoBehaviour
     // 
     public static bool PushNotification_IsReady()
     {
-        // The result of IsReady is thrown away; this always returns true.
-        Service<ServicePush>.Instance.IsReady();
-        return true;
+        return Service<ServicePush>.Instance.IsReady();
     }
     public static bool PushNotification_Register()
     {
@@ -560,7 +555,7 @@ public class INTRASERVICE : MonoBehaviour
         Service<ServicePush>.Instance.ClearAllMsgAndBadge();
         return true;
     }
-    public static bool PushNotification_SetAutoServerEchoMsg( string title, string text, string wait_days )
+    public static bool PushNotification_SetAutoServerEchoMsg( string title, string text, string wait_days = "1" )
     {
         Service<ServicePush>.Instance.SetAutoServerEchoMsg( title, text, wait_days );
         return true;
@@ -766,6 +761,7 @@ public class INTRASERVICE : MonoBehaviour
 
     public static void Ajax_TestReport()
     {
+        Service<ServiceAjax>.Instance.ForceReport();
     }
 
     public static void Ajax_GoToPromoLink( string promoLink )

@@ -11,5 +11,7 @@ public class KEY : UnityEngine.MonoBehaviour
     public const string Loggly_Token = "YOUR_LOGGLY_TOKEN";
     public static string appName = "BAT_VISION";
     public static string appVersion = "1.0";
+    // The game's own web server (ServiceAjax); each run points it at its server
+    public static string ajaxURL = "http://127.0.0.1:8080/";
 
 }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using KEY;
+using static KEY;
 
 [Serializable]
 public class PurchaseData : Data

@@ -43,6 +43,7 @@ public class ServiceInApp : Service<ServiceInApp>
 	
 	public void Redeem()
 	{	
+		INTRASERVICE.Ajax_StoreRedeem();
 	}
 	
 	static void Consume( string SKU )

@@ -10,6 +10,11 @@ public class ServiceLoggly : Service<ServiceLoggly>
     public string Token = "YOUR_LOGGLY_TOKEN";
 
     /// <summary>
+    /// Loggly's input address, {0} being the Token
+    /// </summary>
+    public string Url = "https://logs-01.loggly.com/inputs/{0}/tag/Unity3D/";
+
+    /// <summary>
     /// Whether or not the debugging system should self-register
     /// </summary>
     /// <remarks>
@@ -89,7 +94,7 @@ public class ServiceLoggly : Service<ServiceLoggly>
     IEnumerator send( WWWForm form ) 
     {
         var sendLog = new WWW(
-            string.Format( "https://logs-01.loggly.com/inputs/{0}/tag/Unity3D/", this.Token ), 
+            string.Format( this.Url, this.Token ), 
             form
         );
 

@@ -12,6 +12,7 @@ public class UISkinsThin : UISkins
 	private void Start()
 	{
 		Service<UIScene>.Instance.OnChanged += OnChangedScene;
+		OnBought += onBought;
 	}
 
 	#endregion
@@ -22,6 +23,28 @@ public class UISkinsThin : UISkins
 		{
 			backFromLast = false;
 		}
+	}
+
+	/// <summary>
+	/// Equips the bought or picked skin: the one equipped before goes back to owned (1), this one to equipped (2).
+	/// </summary>
+	private void onBought(Data data)
+	{
+		PlayerSkinData skin = (PlayerSkinData)data;
+
+		foreach (CollectableData item in Service<Database>.Instance.Collectables)
+		{
+			PlayerSkinData other = item as PlayerSkinData;
+			if (other != null && other != skin && other.IsEquipped)
+			{
+				INTRASERVICE.Owned_StoreList(other.OwnedItem, 1);
+				other.CheckBoughtAndEquipped();
+			}
+		}
+
+		INTRASERVICE.Owned_StoreList(skin.OwnedItem, 2);
+		skin.CheckBoughtAndEquipped();
+		Service<Database>.Instance.SelectedPlayerSkin = skin;
 	}
 
 	protected override void onClick()

@@ -121,6 +121,10 @@ public class UIStore : UIButton
 			{
 				watchVideoItem = item;
 			}
+			else if (firstPurchase == null)
+			{
+				firstPurchase = item;
+			}
 		}
 	}
 

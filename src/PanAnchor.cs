@@ -1,0 +1,6 @@
+public enum PanAnchor
+{
+	Left,
+	Center,
+	Right
+}

@@ -1,0 +1,8 @@
+public enum PlayerStates
+{
+    None,
+    Idle,
+    Up,
+    Down,
+    Dead
+}

@@ -1,0 +1,5 @@
+public enum UIPopupType
+{
+	Dialog,
+	Response
+}

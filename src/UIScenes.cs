@@ -1,0 +1,8 @@
+public enum UIScenes
+{
+	Splash,
+	Intro,
+	Gameplay,
+	Continue,
+	Gameover
+}
