@@ -195,10 +195,10 @@ namespace UnityEngine
             Time.deltaTime = Time.nextDeltaTime;
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            Physics();
-            Run(mb => { mb.started = true; if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e); }, mb => !mb.started);
             Action[] queued = later.ToArray();
             later.Clear();
+            Physics();
+            Run(mb => { mb.started = true; if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e); }, mb => !mb.started);
             foreach (Action action in queued) action();
             Run(mb => Call(mb, "Update"), mb => mb.started);
             StepCoroutines(false);
