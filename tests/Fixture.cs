@@ -33,7 +33,11 @@ public abstract class Fixture : IDisposable
         Scenes.Register(Server.Url);
     }
 
-    public void Dispose() { Host.Reset(); }
+    public void Dispose()
+    {
+        Host.Reset();
+        File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS"));
+    }
 
     protected static object Field(object target, string name)
     {

@@ -394,6 +394,15 @@ public class GameTests : Fixture
     }
 
     [Fact]
+    public void G17_PromoIconComesFromItsAppsUrl()
+    {
+        Demo();
+        Texture icon = Named("PromoIcon").GetComponent<Renderer>().material.mainTexture;
+        Assert.Equal(Server.Url + "icon/caverunner.png", icon.name);
+        Assert.Equal(64, icon.width);
+    }
+
+    [Fact]
     public void G18_MusicCrossFades()
     {
         MainScene();

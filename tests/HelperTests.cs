@@ -25,11 +25,14 @@ public class HelperTests : Fixture
         int calls = 0;
         WWW last = new WWW(Server.Url);
         Service<WebService>.Instance.Post(dead.Url + "init", (www, form) => { calls++; last = www; });
+        KEY.ajaxURL = dead.Url;
+        INTRASERVICE.Ajax_Init();
         Host.Frames(300);
         Assert.Equal(0, calls);
         Host.Frames(260);
         Assert.Equal(1, calls);
         Assert.Null(last);
+        Assert.False(INTRASERVICE.Ajax_IsReady());
     }
 
     [Fact]

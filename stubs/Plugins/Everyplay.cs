@@ -10,9 +10,9 @@ public static class Everyplay
     static bool recording, paused;
     static int uploads;
     static Action<bool> readyForRecording;
-    public static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
+    static readonly Dictionary<string, object> metadata = new Dictionary<string, object>();
 
-    static Everyplay() { Host.Resets.Add(() => { recording = paused = false; uploads = 0; RecordingStarted = RecordingStopped = null; readyForRecording = null; UploadDidComplete = null; Metadata.Clear(); }); }
+    static Everyplay() { Host.Resets.Add(() => { recording = paused = false; uploads = 0; RecordingStarted = RecordingStopped = null; readyForRecording = null; UploadDidComplete = null; metadata.Clear(); }); }
 
     public static event Action RecordingStarted, RecordingStopped;
     public static event Action<int> UploadDidComplete;
@@ -40,7 +40,7 @@ public static class Everyplay
 
     public static void PauseRecording() { paused = recording; }
     public static void ResumeRecording() { paused = false; }
-    public static void SetMetadata(string key, object value) { Metadata[key] = value; }
+    public static void SetMetadata(string key, object value) { metadata[key] = value; }
     public static void PlayLastRecording() { Console.WriteLine("Everyplay: playing the last recording"); }
 
     public static void ShowSharingModal()

@@ -102,9 +102,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
+        /// <summary>Nothing is animated here.</summary>
+        public void SetFloat(string name, float value) { }
     }
 
     public class AudioSource : Behaviour

@@ -103,13 +103,10 @@ namespace UnityEngine
                 + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
         }
 
-        /// <summary>Forgets every key; the next read loads the file again.</summary>
-        public static void DeleteAll() { values = new Dictionary<string, object>(); Save(); }
-
         internal static void Reload() { values = null; }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { LeftArrow, RightArrow }
 
     public static class Input
     {
@@ -140,7 +137,7 @@ namespace UnityEngine
 
     public class GUISkin
     {
-        public GUIStyle button = new GUIStyle(), label = new GUIStyle(), textArea = new GUIStyle();
+        public GUIStyle button = new GUIStyle(), textArea = new GUIStyle();
     }
 
     public static class GUI
@@ -183,8 +180,8 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
-        public string url { get; private set; }
-        public byte[] bytes { get; private set; }
+        readonly string url;
+        byte[] bytes;
         public string error { get; private set; }
 
         public WWW(string url) : this(url, null) { }
@@ -208,7 +205,6 @@ namespace UnityEngine
 
         internal void Wait() { task.Wait(TimeSpan.FromSeconds(15)); }
 
-        public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>A PNG's own size, read from its header.</summary>
