@@ -53,7 +53,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get { return Environment.GetEnvironmentVariable("DEVICE_ID") ?? "dev-" + Environment.MachineName.ToLowerInvariant(); } }
+        public static string deviceUniqueIdentifier { get { return "dev-" + Environment.MachineName.ToLowerInvariant(); } }
         public static string deviceModel { get { return "Stand-in"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
