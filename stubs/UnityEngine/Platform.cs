@@ -116,7 +116,6 @@ namespace UnityEngine
         internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
     }
