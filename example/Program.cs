@@ -42,6 +42,7 @@ public static class Program
     static void Screen()
     {
         Console.WriteLine("==== screen at " + Time.time.ToString("F2") + " s");
+        Console.WriteLine("  Ambient light " + RenderSettings.ambientLight);
         foreach (GUI.Control control in Host.Controls.Where(c => c.Caption.Trim() != "")) Console.WriteLine("  " + control);
         foreach (GameObject go in Host.Objects)
         {
@@ -50,6 +51,8 @@ public static class Program
             if (text != null && text.text != "") Console.WriteLine("  Text " + go.name + ": " + text.text.Replace("\n", " / "));
             if (image != null) Console.WriteLine("  Image " + go.name + ": fill " + image.fillAmount.ToString("F2") + " " + image.color);
             if (go.GetComponent<Button>() != null) Console.WriteLine("  Button " + go.name);
+            AudioSource audio = go.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying) Console.WriteLine("  Sound " + go.name + ": volume " + audio.volume.ToString("F2"));
         }
         Player player = UnityEngine.Object.FindObjectOfType<Player>();
         if (player != null) Console.WriteLine("  Player at " + player.transform.position + ", camera at " + Camera.main.transform.position);

@@ -29,7 +29,7 @@ public class DEMO : MonoBehaviour
     #region CALLBACK - ADVERTISE
 
     /// <summary>
-    /// Only logs; codes not listed are ignored.
+    /// Logs, and keeps a video's result for the status text; codes not listed are ignored.
     /// </summary>
     private void CallBack_Advertise(CTE.ADVERTISE_CODE code)
     {
@@ -37,9 +37,12 @@ public class DEMO : MonoBehaviour
         {
             case CTE.ADVERTISE_CODE.VIDEO_REWARD_OK:
                 Debug.Log("* * * (DEMO AUTO) Advertise CALLBACK VIDEO OK");
+                UnityAdVideoStarted = UnityAdVideoFinishedOK = true;
                 break;
             case CTE.ADVERTISE_CODE.VIDEO_REWARD_ABORT:
                 Debug.Log("* * * (DEMO AUTO) Advertise CALLBACK VIDEO ABORT");
+                UnityAdVideoStarted = true;
+                UnityAdVideoFinishedOK = false;
                 break;
 
             case CTE.ADVERTISE_CODE.BANNER_CLICK:
@@ -54,6 +57,8 @@ public class DEMO : MonoBehaviour
 
     private void CallBack_Purchase(CTE.InAPP_CODE code, KEY.InAPP_ITEM item)
     {
+        text_purchase_sts = code.ToString();
+        text_purchase_sku = item.ToString();
         switch (code)
         {
             case CTE.InAPP_CODE.INFO_RECEIVED:

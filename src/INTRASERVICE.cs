@@ -670,7 +670,7 @@ public class INTRASERVICE : MonoBehaviour
                     // GET THE ITEM DETAILS
                     CTE.STORE_DETAILS item_sctructure = Service<ServiceInApp>.Instance.GetItemInfo( item_string );
                     // PUT IN THE DICTIONARY
-                    InAPP_ITEMInfo.Add( item_type2, item_sctructure );
+                    InAPP_ITEMInfo[item_type2] = item_sctructure;
                     Debug.Log( "* * * (INTRASERVICE) 'InApp' Getting Item Info (" + item_string + "): " + InAPP_ITEMInfo[item_type2].descr );
                 }
 

@@ -81,13 +81,14 @@ public abstract class ServiceAds<T> : Service<T> where T : MonoBehaviour
 
     public void BannerDestroy()
     {
+        if ( BannerIsDisplay() ) { Network.ShowBanner( false ); }
         bannerAlive = bannerLoaded = bannerDisplay = false;
         Debug.Log( "* * * (" + typeof(T).Name + ") Banner Destroy" );
     }
 
     public void BannerShow( bool show = true )
     {
-        if ( !bannerAlive ) { return; }
+        if ( !bannerAlive || ( show && BannerIsDisplay() ) ) { return; }
 
         bannerDisplay = show;
         if ( bannerLoaded ) { OnBannerLoaded(); }

@@ -137,6 +137,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
                         else
                         {
                             PlayerPrefs.SetString( PrefTest, TEST_STS.FAIL.ToString() );
+                            Everyplay.StopRecording();
                             EveryplayDenied = true;
                             Debug.LogError( "# # # (Everyplay) HARDWARE TEST (" + CounterTry + ":" + CounterOk + "): hardware (from PPrefs) NOT SUPPORTED_C, Everyplay its 'OFF', Model: " + SystemInfo.deviceModel );
                         }

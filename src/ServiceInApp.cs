@@ -95,8 +95,10 @@ public class ServiceInApp : Service<ServiceInApp>
         AndroidInAppPurchaseManager.ActionProductPurchased          += OnProductPurchased;
         AndroidInAppPurchaseManager.ActionProductConsumed           += OnProductConsumed;
         AndroidInAppPurchaseManager.ActionRetrieveProducsFinished   += OnRetrieveProductsFinised;
+        UM_InAppPurchaseManager.OnBillingConnectFinishedAction      += OnBillingConnectFinishedAction;
 
         AndroidInAppPurchaseManager.Instance.LoadStore();
+        SA_Singleton<UM_InAppPurchaseManager>.Instance.Connect();
 
         Debug.Log( "* * * (InApp) 'Init' been Initialized ..." );
     }

@@ -57,7 +57,7 @@ public class ServiceLoggly : Service<ServiceLoggly>
     public void HandleLog( string logString, string stackTrace, LogType type )
     {
         // We don't want warnings to b sent to Loggly because they're only for the developer's good
-        if ( type != LogType.Error )
+        if ( type == LogType.Log || type == LogType.Warning )
         { 
             return; 
         }

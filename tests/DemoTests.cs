@@ -67,6 +67,19 @@ public class DemoTests : Fixture
     }
 
     [Fact]
+    public void D3_ABannerShownTwiceCountsOnceAndIsHiddenWhenDestroyed()
+    {
+        Demo();
+        Gui("CREATE");
+        Gui("SHOW");
+        Gui("SHOW");
+        Assert.Equal(1, Counter(CTE.PPref.Int_BnrLoad));
+        Assert.True(AdNetwork.AdMob.BannerShown);
+        Gui("DESTROY");
+        Assert.False(AdNetwork.AdMob.BannerShown);
+    }
+
+    [Fact]
     public void D4_VideosPlayAndRewardOnceEveryTwoSeconds()
     {
         Demo();
@@ -187,7 +200,9 @@ public class DemoTests : Fixture
         Assert.Contains("PromoLink   : ...", Status);
         Assert.Contains("PushID         : ...", Status);
         Host.Frames(4);
-        Assert.Equal("GameCenter : Authorized\nInAPP           : Can Buy () sku: \nUnityAd        : Video Ready\nPromoLink   : " + Server.Url + "promo\n",
+        Assert.Equal("GameCenter : Authorized\nInAPP           : Can Buy (INFO_RECEIVED) sku: none\nUnityAd        : Video Ready\nPromoLink   : " + Server.Url + "promo\n",
             Status.Substring(0, Status.IndexOf("PushID")));
+        Gui("ANY");
+        Assert.Contains("UnityAd        : Video FINISHED Ok !\n", Status);
     }
 }

@@ -122,6 +122,34 @@ public class HelperTests : Fixture
         Assert.Equal(new byte[] { 0xFF, 0x7F, 0, 0 }, bytes);
     }
 
+    static void Meshes(GameObject parent, params int[] vertexCounts)
+    {
+        foreach (int count in vertexCounts)
+        {
+            var mesh = new GameObject("mesh", typeof(MeshFilter), typeof(MeshRenderer));
+            mesh.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertexCount = count };
+            mesh.transform.SetParent(parent.transform);
+        }
+    }
+
+    [Fact]
+    public void U5_To16BitsArrayWantsTwoBytesASample()
+    {
+        LogType? logged = null;
+        Application.RegisterLogCallback((message, trace, type) => logged = type);
+        new float[4].To16BitsArray(new byte[4]);
+        Assert.Equal(LogType.Error, logged);
+    }
+
+    [Fact]
+    public void U5_CombineMeshesKeepsTheBatchBeforeASkippedLastMesh()
+    {
+        var root = new GameObject("root", typeof(Switcher));
+        Meshes(root, 100, 70000);
+        Assert.Equal(1, root.GetComponent<Switcher>().CombineMeshes());
+        Assert.Equal(100, root.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh.vertexCount);
+    }
+
     [Fact]
     public void U5_ObjectExtensions()
     {
@@ -132,12 +160,7 @@ public class HelperTests : Fixture
         GameObject leaf = new GameObject("leaf", typeof(Switcher));
         leaf.transform.SetParent(child.transform);
         Assert.Same(root.GetComponent<CanvasScaler>(), leaf.GetComponent<Switcher>().GetTopComponentInParent<CanvasScaler>());
-        foreach (int count in new[] { 100, 200 })
-        {
-            var mesh = new GameObject("mesh", typeof(MeshFilter), typeof(MeshRenderer));
-            mesh.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertexCount = count };
-            mesh.transform.SetParent(leaf.transform);
-        }
+        Meshes(leaf, 100, 200);
         Assert.Equal(1, leaf.GetComponent<Switcher>().CombineMeshes());
         Assert.Equal(300, leaf.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh.vertexCount);
         Assert.False(leaf.transform.GetChild(1).GetComponent<MeshRenderer>().enabled);

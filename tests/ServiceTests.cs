@@ -105,18 +105,19 @@ public class ServiceTests : Fixture
     }
 
     [Fact]
-    public void S4_LogglyGetsErrorsOnly()
+    public void S4_LogglyKeepsBackLogsAndWarnings()
     {
         Demo();
         Debug.Log("S4 log");
         Debug.LogWarning("S4 warning");
         Debug.LogError("S4 error");
+        Service<ServiceLoggly>.Instance.ReportException(new System.Exception("S4 exception"));
         Host.Frames(2);
-        Dictionary<string, string> posted = Assert.Single(Server.Logs.ToArray(), l => l["Message"].Contains("S4"));
-        Assert.Equal("[BAT_VISION] S4 error", posted["Message"]);
-        Assert.Equal("Error", posted["Level"]);
-        Assert.Equal(SystemInfo.deviceUniqueIdentifier, posted["UID"]);
-        Assert.Equal(SystemInfo.deviceModel, posted["Device-Model"]);
+        Dictionary<string, string>[] posted = Server.Logs.ToArray().Where(l => l["Message"].Contains("S4")).OrderBy(l => l["Level"]).ToArray();
+        Assert.Equal(new[] { "[BAT_VISION] S4 error", "[BAT_VISION] S4 exception" }, posted.Select(l => l["Message"]));
+        Assert.Equal(new[] { "Error", "Exception" }, posted.Select(l => l["Level"]));
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, posted[1]["UID"]);
+        Assert.Equal(SystemInfo.deviceModel, posted[1]["Device-Model"]);
     }
 
     [Fact]
@@ -176,6 +177,7 @@ public class ServiceTests : Fixture
         Assert.Equal("FAIL", PlayerPrefs.GetString("EveryplayHardwareTest"));
         Assert.False(INTRASERVICE.Everyplay_IsReady());
         Assert.False(INTRASERVICE.Everyplay_IsRecordingReady());
+        Assert.False(Everyplay.IsRecording());
     }
 
     [Fact]

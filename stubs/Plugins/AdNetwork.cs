@@ -13,10 +13,13 @@ public class AdNetwork
     /// <summary>Whether the viewer watches a video to its end.</summary>
     public bool Finishes = true;
 
+    /// <summary>Whether this network's banner is on screen.</summary>
+    public bool BannerShown;
+
     AdNetwork(string name)
     {
         this.name = name;
-        Host.Resets.Add(() => Finishes = true);
+        Host.Resets.Add(() => { Finishes = true; BannerShown = false; });
     }
 
     public void RequestVideo(Action onLoaded) { Host.Later(onLoaded); }
@@ -30,5 +33,9 @@ public class AdNetwork
 
     public void RequestBanner(Action onLoaded) { Host.Later(onLoaded); }
 
-    public void ShowBanner(bool visible) { Console.WriteLine(name + ": banner " + (visible ? "shown" : "hidden")); }
+    public void ShowBanner(bool visible)
+    {
+        BannerShown = visible;
+        Console.WriteLine(name + ": banner " + (visible ? "shown" : "hidden"));
+    }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the cross-platform game services and billing plugin (UM_*, SA_Singleton): sign-in,
-// leaderboards and achievements kept in memory; its store lists no products.
+// leaderboards and achievements kept in memory; its store connects and lists no products.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -90,7 +90,15 @@ public class UM_PurchaseResult
 
 public class UM_InAppPurchaseManager
 {
+    static UM_InAppPurchaseManager() { Host.Resets.Add(() => OnBillingConnectFinishedAction = null); }
+
     public static event Action<UM_BillingConnectionResult> OnBillingConnectFinishedAction;
+
+    /// <summary>Connects to the store, answered in the next frame.</summary>
+    public void Connect()
+    {
+        Host.Later(() => { if (OnBillingConnectFinishedAction != null) OnBillingConnectFinishedAction(new UM_BillingConnectionResult { isSuccess = true }); });
+    }
 
     /// <summary>The store lists no products.</summary>
     public UM_InAppProduct GetProductById(string id) { return null; }

@@ -109,6 +109,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1;
+        /// <summary>Played whenever its object becomes active, as Unity does.</summary>
+        public bool playOnAwake = true;
+        internal bool active;
         public bool isPlaying { get; private set; }
         public int timesPlayed { get; private set; }
         public void Play() { isPlaying = true; timesPlayed++; }

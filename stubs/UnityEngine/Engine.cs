@@ -79,6 +79,11 @@ namespace UnityEngine
                     if (run && !mb.onEnableCalled) { mb.onEnableCalled = true; Call(mb, "OnEnable"); }
                     else if (!run && mb.onEnableCalled) { mb.onEnableCalled = false; Call(mb, "OnDisable"); }
                 }
+                foreach (AudioSource source in go.components.OfType<AudioSource>())
+                {
+                    if (go.activeInHierarchy && !source.active && source.playOnAwake) source.Play();
+                    source.active = go.activeInHierarchy;
+                }
             }
         }
 
