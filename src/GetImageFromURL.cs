@@ -30,6 +30,7 @@ public class GetImageFromURL : MonoBehaviour
          
         Renderer renderer = GetComponent<Renderer>();
         // Needs a Renderer on this GameObject.
-        renderer.material.mainTexture = www.texture;
+        if (www.error == null) renderer.material.mainTexture = www.texture;
+        www.Dispose();
     }
 }

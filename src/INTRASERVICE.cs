@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 public class INTRASERVICE : MonoBehaviour
@@ -903,16 +904,22 @@ public class INTRASERVICE : MonoBehaviour
 
     public static bool Share_Image()
     {
-        //
-        // Capture the screen into a texture
-        //
-        Texture2D img = new Texture2D( Screen.width, Screen.height );
-        // ReadPixels copies from the render target that is currently active; called outside the
-        // end of a frame, it may not pick up the finished screen.
-        img.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0 );
-        Service<ServiceShare>.Instance.ShareScreenshot( img );
+        // ReadPixels copies from the render target that is currently active, so the capture
+        // waits for the end of the frame, when the screen is finished.
+        Service<ServiceShare>.Instance.StartCoroutine( Capture() );
 
         return true;
+
+        IEnumerator Capture()
+        {
+            yield return new WaitForEndOfFrame();
+            //
+            // Capture the screen into a texture
+            //
+            Texture2D img = new Texture2D( Screen.width, Screen.height );
+            img.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0 );
+            Service<ServiceShare>.Instance.ShareScreenshot( img );
+        }
     }
 
 

@@ -326,8 +326,8 @@ public class Player : Service<Player>
 
         // Centres the square horizontally on the bat and places the bat at 60 percent of its
         // height, clamped to stay on screen.
-        float yPosition = Mathf.Clamp(pos.y - texture.height*0.6f, 0, Screen.height);
-        float xPosition = Mathf.Clamp(pos.x - texture.width*0.5f, 0, Screen.width);
+        float yPosition = Mathf.Clamp(pos.y - texture.height*0.6f, 0, Screen.height - size);
+        float xPosition = Mathf.Clamp(pos.x - texture.width*0.5f, 0, Screen.width - size);
 
         // Picks the screenshot area for landscape or portrait
         if(Screen.width > Screen.height)

@@ -38,9 +38,10 @@ public class ServiceCash : Service<ServiceCash>
         rx_value = rx_value.Trim('\'');
 
         int total_cash = 0;
-        int.TryParse(rx_value, out total_cash);
-
-        PlayerPrefs.SetInt(CTE.PPref.Int_Cash.ToString(), total_cash);
+        if (int.TryParse(rx_value, out total_cash))
+        {
+            PlayerPrefs.SetInt(CTE.PPref.Int_Cash.ToString(), total_cash);
+        }
         Debug.Log("* * * (ServiceCash) REEDEM 'CASH' value: (" + rx_value + ")" + total_cash.ToString());
     }
 }

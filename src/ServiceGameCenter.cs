@@ -15,7 +15,9 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
     // PUBLIC
     public void Authenticate()
     {
+        UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
         UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
         UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
 
         SA_Singleton<UM_GameServiceManager>.Instance.Connect();
@@ -50,6 +52,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
 
         if ( IsReady() )
         {
+            UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
             UM_GameServiceManager.ActionScoreSubmitted += HandleActionScoreSubmitted;
             SA_Singleton<UM_GameServiceManager>.Instance.SubmitScore( id, hiScore );
             Debug.Log("* * * (Game Center) Leaderboard SET value to 'REMOTE'");

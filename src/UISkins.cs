@@ -13,6 +13,8 @@ public abstract class UISkins : UIButton
 
 	public Action<Data> OnBought;
 
+	private bool isListed;
+
 	#region Behaviours
 
 	protected override void Awake()
@@ -25,9 +27,12 @@ public abstract class UISkins : UIButton
 
 	void OnEnable()
 	{
+		// Items are listed on the first enable only.
+		if (isListed) return;
+		isListed = true;
+
 		for (int i = 0; i < Service<Database>.Instance.Collectables.Count; i++)
 		{
-			// Items are added on every enable, so enabling twice lists each collectable twice.
 			CollectableView item = Container.InstantiateInside<CollectableView>(CollectablePrefab);
 			item.transform.SetSiblingIndex(Container.transform.childCount - 2);
 			item.Data = Service<Database>.Instance.Collectables[i];

@@ -12,6 +12,7 @@ public class UIStore : UIButton
 
 	private PurchaseView watchVideoItem;
 	private PurchaseView firstPurchase;
+	private bool isListed;
 
 	#region Behaviours
 
@@ -108,11 +109,14 @@ public class UIStore : UIButton
 
 	private void OnEnable()
 	{
+		if (isListed) return;
+		isListed = true;
+
 		for (int i = 0; i < Service<Database>.Instance.Purchases.Count; i++)
 		{
             PurchaseView item = Container.InstantiateInside<PurchaseView>(PurchasePrefab);
 			// Inserts each item before the last existing child, so that trailing child stays at
-			// the end; every enable adds one more set of items.
+			// the end; the items are listed on the first enable only.
 			item.transform.SetSiblingIndex(Container.transform.childCount - 2);
 			item.Data = Service<Database>.Instance.Purchases[i];
 			item.OnSelected += onItemChange;

@@ -51,7 +51,9 @@ public class UISwitchPan : MonoBehaviour
 
 		target = -(selectable.transform as RectTransform).anchoredPosition.x + center;
 		
-		// Each selection starts a new coroutine without stopping the old one.
+		// Each selection stops the centering still running and starts it afresh.
+		StopAllCoroutines();
+		distance = 0.0f;
 		StartCoroutine(onCentering());
 	}
 

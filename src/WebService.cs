@@ -27,14 +27,14 @@ public sealed class WebService : Service<WebService>
 	private IEnumerator pullASync(string url, Action<WWW, WWWForm> parser, WWWForm form = null)
 	{
 		//	Wait for request queue..
-		while (requestCount > WebConcurrentRequests)
+		while (requestCount >= WebConcurrentRequests)
 		{
 			yield return null;
 		}
 		
 		//	Increase request count...
-		yield return new WaitForEndOfFrame();
 		requestCount++;
+		yield return new WaitForEndOfFrame();
 		
 		int webFetchAttempts = 0;
 		while (webFetchAttempts < WebFetchTries)
@@ -48,7 +48,7 @@ public sealed class WebService : Service<WebService>
 			// seconds before the next.
 			if (www == null) break;
 			
-			if (IsVerbosing) Debug.Log("WWW Returned in " + DateTime.Now.Subtract(start).Milliseconds);
+			if (IsVerbosing) Debug.Log("WWW Returned in " + DateTime.Now.Subtract(start).TotalMilliseconds);
 			if (www.error != null)
 			{
 				if (IsVerbosing) Debug.Log("WWW Returned error: " + www.error);
@@ -60,9 +60,16 @@ public sealed class WebService : Service<WebService>
 				start = DateTime.Now;
 				if (parser != null)
 				{
-					parser(www, form);
+					try
+					{
+						parser(www, form);
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
 				}
-				if (IsVerbosing) Debug.Log("Parsed in " + DateTime.Now.Subtract(start).Milliseconds);
+				if (IsVerbosing) Debug.Log("Parsed in " + DateTime.Now.Subtract(start).TotalMilliseconds);
 				www.Dispose();
 				break;
 			}

@@ -115,15 +115,22 @@ public class DemoTests : Fixture
         Assert.Equal(2, Counter(CTE.PPref.Int_VideoShow));
         Assert.False(INTRASERVICE.AdsVideo_Play_UnityAds());
         Assert.Equal(2, Counter(CTE.PPref.Int_VideoShow));
+        PlayerPrefs.SetString("AjaxWeb_Config_LAST_PRIORITY_LIST_RECEIVED_VIDEO", "VIDEO_UNITYADS");
+        SetField(Service<ServiceStartApp>.Instance, "videos", 2);
+        INTRASERVICE.AdsVideo_Play();
+        Assert.Equal(1, INTRASERVICE.AdsVideo_QtyVideos_StartApp());
     }
 
     [Fact]
     public void D5_ShareSendsAScreenshot()
     {
         Demo();
+        string error = null;
+        Application.RegisterLogCallback((message, trace, type) => { if (message.StartsWith("ReadPixels")) error = message; });
         Gui("SHARE");
         Texture2D shot = Assert.Single(ShareSheet.Shared);
         Assert.Equal(1280, shot.width);
+        Assert.Null(error);
     }
 
     [Fact]

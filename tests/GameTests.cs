@@ -150,6 +150,10 @@ public class GameTests : Fixture
     public void G7_CrashKeepsAPhotoSlidesAndOpensContinue()
     {
         Play();
+        string error = null;
+        Application.RegisterLogCallback((message, trace, type) => { if (message.Contains("pixels")) error = message; });
+        Find<CameraManager>().enabled = false;
+        Camera.main.transform.localPosition = Bat.transform.localPosition - new Vector3(30, 0, 10);
         Until(() => State == GameStates.Die);
         Assert.Equal(1, Sound("collisionSound").timesPlayed);
         float x = Bat.transform.position.x;
@@ -157,6 +161,7 @@ public class GameTests : Fixture
         PhotoData photo = Assert.Single(Service<Database>.Instance.Photos);
         Assert.Equal(Service<ScoreManager>.Instance.currentScore, photo.Score);
         Assert.Equal(720, photo.Texture.width);
+        Assert.Null(error);
         Until(() => Scene == UIScenes.Continue);
         Assert.True(Bat.transform.position.x > x);
         Assert.True(Bat.transform.position.y < -3);
@@ -260,6 +265,11 @@ public class GameTests : Fixture
     public void G13_BuyingCoinsIsRefusedByTheUnpaidStore()
     {
         MainScene();
+        UIStore store = Find<UIStore>();
+        int listed = store.Container.transform.childCount;
+        store.gameObject.SetActive(false);
+        store.gameObject.SetActive(true);
+        Assert.Equal(listed, store.Container.transform.childCount);
         Assert.True(Host.Click("2_Purchase"));
         Assert.Equal("$ 0.99", Text("Price"));
         Assert.True(Host.Click("Buy"));
@@ -363,6 +373,11 @@ public class GameTests : Fixture
     {
         PlayerPrefs.SetString(CTE.PPref.Str_OwnedSkin.ToString(), "100");
         MainScene();
+        UISkinsThin skins = Find<UISkinsThin>();
+        int listed = skins.Container.transform.childCount;
+        skins.gameObject.SetActive(false);
+        skins.gameObject.SetActive(true);
+        Assert.Equal(listed, skins.Container.transform.childCount);
         Assert.True(Host.Click("3_Skin"));
         Assert.True(Host.Click("No"));
         Assert.True(Named("1_Skin").GetComponent<Switch>().IsSelected);

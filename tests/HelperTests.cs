@@ -11,6 +11,8 @@ public class HelperTests : Fixture
     [Fact]
     public void U1_PostHandsTheAnswerToItsParser()
     {
+        for (int i = 0; i < 4; i++) Service<WebService>.Instance.Post(Server.Url + "init", (www, form) => { throw new FormatException(); });
+        Host.Frames(2);
         string answer = null;
         Service<WebService>.Instance.Post(Server.Url + "init", (www, form) => answer = www.text, new WWWForm());
         Host.Frames(2);
@@ -109,6 +111,10 @@ public class HelperTests : Fixture
         Assert.True((Bits.A | Bits.C).Has(Bits.C));
         Assert.False((Bits.A | Bits.C).Is(Bits.A | Bits.B));
         Assert.Equal("00000101", (Bits.A | Bits.C).ToBinary());
+        Bits bits = Bits.A;
+        bits.Add(Bits.C);
+        bits.Remove(Bits.A);
+        Assert.Equal(Bits.C, bits);
         ((short)0x1234).To16Bits(out byte low, out byte high);
         Assert.Equal(new byte[] { 0x34, 0x12 }, new[] { low, high });
         var shorts = new short[2];
@@ -139,15 +145,41 @@ public class HelperTests : Fixture
         Application.RegisterLogCallback((message, trace, type) => logged = type);
         new float[4].To16BitsArray(new byte[4]);
         Assert.Equal(LogType.Error, logged);
+        var odd = new byte[5];
+        new[] { 1f }.To16BitsArray(odd);
+        Assert.Equal(new byte[] { 0xFF, 0x7F, 0, 0, 0 }, odd);
     }
 
     [Fact]
-    public void U5_CombineMeshesKeepsTheBatchBeforeASkippedLastMesh()
+    public void U5_UnixTimeKeepsDaylightSaving()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            var summerNoon = new DateTime(2020, 7, 1, 14, 0, 0, DateTimeKind.Local);
+            Assert.Equal(1593604800d, summerNoon.ToUnix());
+            Assert.Equal(summerNoon, 1593604800d.ToDateTime());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void U5_CombineMeshesKeepsEachBatchUnderTheVertexLimit()
     {
         var root = new GameObject("root", typeof(Switcher));
         Meshes(root, 100, 70000);
         Assert.Equal(1, root.GetComponent<Switcher>().CombineMeshes());
         Assert.Equal(100, root.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh.vertexCount);
+        var large = new GameObject("large", typeof(Switcher));
+        Meshes(large, 40000, 40000);
+        Assert.Equal(2, large.GetComponent<Switcher>().CombineMeshes());
+        Assert.Equal(40000, large.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh.vertexCount);
     }
 
     [Fact]

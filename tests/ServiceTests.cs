@@ -41,7 +41,8 @@ public class ServiceTests : Fixture
         INTRASERVICE.Cash_CompareItemWithServer("'450'");
         Assert.Equal(450, INTRASERVICE.Cash_GetAppAmount());
         INTRASERVICE.Cash_CompareItemWithServer("lots");
-        Assert.Equal(0, INTRASERVICE.Cash_GetAppAmount());
+        INTRASERVICE.Cash_CompareItemWithServer("''");
+        Assert.Equal(450, INTRASERVICE.Cash_GetAppAmount());
     }
 
     [Fact]

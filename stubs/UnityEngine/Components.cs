@@ -77,7 +77,12 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
+        /// <summary>Reads nothing; complains, as Unity does, outside the end of a frame or outside the screen.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            if (!Engine.drawing) Debug.LogError("ReadPixels was called to read pixels from system frame buffer, while not inside drawing frame.");
+            if (source.x < 0 || source.y < 0 || source.x + source.width > Screen.width || source.y + source.height > Screen.height) Debug.LogError("Trying to read pixels out of bounds");
+        }
         public void Apply() { }
     }
 

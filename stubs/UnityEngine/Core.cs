@@ -178,6 +178,8 @@ namespace UnityEngine
             MethodInfo method = Engine.FindMethod(GetType(), methodName, 0);
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
+
+        public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true; }
     }
 
     public class Transform : Component

@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string pendingScene;
+        internal static bool drawing;
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static Component Attach(GameObject go, Type type)
@@ -189,7 +190,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) co.done = true;
+                if (co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) co.done = true;
                 else if (co.Ready(endOfFrame)) co.Step();
                 if (co.done) coroutines.Remove(co);
             }
@@ -210,7 +211,9 @@ namespace UnityEngine
             GUI.controls.Clear();
             Run(mb => Call(mb, "OnGUI"), mb => mb.started);
             GUI.clicked = null;
+            drawing = true;
             StepCoroutines(true);
+            drawing = false;
             foreach (Object obj in pendingDestroy.ToArray()) DestroyNow(obj);
             pendingDestroy.Clear();
             if (pendingScene != null) Load();

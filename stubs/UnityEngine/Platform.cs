@@ -42,6 +42,7 @@ namespace UnityEngine
         public static void Log(object message) { Report(message, null, LogType.Log); }
         public static void LogWarning(object message) { Report(message, null, LogType.Warning); }
         public static void LogError(object message) { Report(message, null, LogType.Error); }
+        public static void LogException(Exception exception) { Report(exception, exception.StackTrace, LogType.Exception); }
 
         internal static void Report(object message, string stackTrace, LogType type)
         {
