@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class CoinsManager : Service<CoinsManager>
 {
-	public System.Action<int> OnCoinsUpdated = delegate(int coinsaValue) { };
+	public System.Action<int> OnCoinsUpdated = delegate(int coinsAmount) { };
 
 	public int coinsAmount
 	{

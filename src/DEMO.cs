@@ -111,9 +111,9 @@ public class DEMO : MonoBehaviour
         //--- DISPLAY CURRENT VALUES OR NOT SUPPORTED PLATFORM ---// 
 
         //SAME CALL FOR IOS OR ANDROID
-        long scoreS = INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.Leader);
-        float score = INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv1);
-        Label("GAME CENTER: Score=" + scoreS.ToString() + "  Medals=" + score.ToString(), Color.white);
+        long score = INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.Leader);
+        float medals = INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv1);
+        Label("GAME CENTER: Score=" + score.ToString() + "  Medals=" + medals.ToString(), Color.white);
 
         // Green means authenticated; the buttons stay clickable when red.
         Color cor = INTRASERVICE.GameCenter_IsReady() ? Color.green : Color.red;
@@ -313,11 +313,11 @@ public class DEMO : MonoBehaviour
 
         if (INTRASERVICE.PushNotification_IsReady())
         {
-            string x = INTRASERVICE.PushNotification_GetKey();
+            string pushId = INTRASERVICE.PushNotification_GetKey();
             // Only keys longer than 25 characters are cut, to 20; a 30-character key shows 20, and
             // a 23-character key shows whole.
-            if (x.Length > 25) { x = x.Substring(0, 20); }
-            text += "PushID         : " + x + "\n";
+            if (pushId.Length > 25) { pushId = pushId.Substring(0, 20); }
+            text += "PushID         : " + pushId + "\n";
         }
         else { text += "PushID         : ...\n"; }
 

@@ -21,10 +21,10 @@ public class FileHelper
             Debug.LogError("filename should not be empty or null.");
         }
 
-        var storage = new BinaryFormatter();
+        var formatter = new BinaryFormatter();
         using(Stream file = File.Open(filename, FileMode.Create))
         {
-            storage.Serialize(file, data);
+            formatter.Serialize(file, data);
         }
     }
 
@@ -35,12 +35,12 @@ public class FileHelper
             Debug.LogError("filename should not be empty or null.");
         }
 
-        var banana = new BinaryFormatter();
+        var formatter = new BinaryFormatter();
         T obj;
 
         using(Stream file = File.Open(filename, FileMode.Open))
         {
-            obj = (T)banana.Deserialize(file);
+            obj = (T)formatter.Deserialize(file);
         }
 
         return obj;

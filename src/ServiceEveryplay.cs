@@ -21,7 +21,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
     static int CounterTry = 0;
     static int CounterOk = 0;
     
-    static float   fps_average = 0f;
+    static float   frame_time_sum = 0f;
     static float   fps_samples = 0f;
     //=============================
 
@@ -114,7 +114,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
                 if ( fps_samples >= SAMPLES )
                 {        
                     new_play = 0;
-                    float   fps = 1.0f / ( fps_average / (float)SAMPLES ); 
+                    float   fps = 1.0f / ( frame_time_sum / (float)SAMPLES ); 
                     Debug.Log( "* * * (Everyplay) HARDWARE TEST >>>>>> FPS: " + fps );
 
                     if ( fps >= MIN_FPS )
@@ -145,7 +145,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
                 }
                 else
                 {
-                    fps_average += Time.deltaTime;
+                    frame_time_sum += Time.deltaTime;
                     fps_samples++;
                 }        
             }
@@ -181,7 +181,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
 
                     new_play        = 2;
                     fps_samples     = 0f;
-                    fps_average     = 0f;
+                    frame_time_sum  = 0f;
 
                     Debug.Log( "* * * (Everyplay) HARDWARE TEST (" + CounterTry + ":" + CounterOk + "): new PLAY TEST ..." );
                 }

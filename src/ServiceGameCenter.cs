@@ -68,12 +68,12 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
         if ( get_from_remote )
         {
             UM_Score       remote_score  = SA_Singleton<UM_GameServiceManager>.Instance.GetCurrentPlayerScore(id, UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
-            long           total_cash    = 0;
+            long           score         = 0;
             
             string         s           = remote_score.ToString();
-            if ( long.TryParse( s, out total_cash ) )
+            if ( long.TryParse( s, out score ) )
             {
-                return total_cash;
+                return score;
             }
             return 0;
         }

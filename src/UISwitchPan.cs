@@ -68,13 +68,13 @@ public class UISwitchPan : MonoBehaviour
 		{
 			Vector3 pos = (Vector3)Content.anchoredPosition;
 
-			float test = target - pos.x;
+			float remaining = target - pos.x;
 			
-			float testSigned = Mathf.Abs(test);
-			float distanceSigned = Mathf.Abs(distance);
+			float remainingAbs = Mathf.Abs(remaining);
+			float distanceAbs = Mathf.Abs(distance);
 			// Stops within 0.2 units, or when the gap grows compared with the last frame, which
 			// catches overshoot.
-			if ((distanceSigned > 0.2f && distanceSigned < testSigned) || testSigned < 0.2f)
+			if ((distanceAbs > 0.2f && distanceAbs < remainingAbs) || remainingAbs < 0.2f)
 			{
 				distance = 0.0f;
 
@@ -82,10 +82,10 @@ public class UISwitchPan : MonoBehaviour
 			}
 			else
 			{
-				distance = test;
+				distance = remaining;
 			}
 
-			pos.x += test * Speed * Time.deltaTime;
+			pos.x += remaining * Speed * Time.deltaTime;
 
 			Content.anchoredPosition = (Vector2)pos;
 
