@@ -114,7 +114,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
                 if ( fps_samples >= SAMPLES )
                 {        
                     new_play = 0;
-                    float   fps = 1.0f / ( frame_time_sum / (float)SAMPLES ); 
+                    float   fps = 1.0f / ( frame_time_sum / SAMPLES ); 
                     Debug.Log( "* * * (Everyplay) HARDWARE TEST >>>>>> FPS: " + fps );
 
                     if ( fps >= MIN_FPS )

@@ -47,7 +47,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
     public void BoardSet(string id, long hiScore)
     {
         string  key = PPrefix + id;
-        PlayerPrefs.SetFloat(key, (float)hiScore);
+        PlayerPrefs.SetFloat(key, hiScore);
         Debug.Log("* * * (Game Center) Leaderboard SET value to 'LOCAL'");
 
         if ( IsReady() )

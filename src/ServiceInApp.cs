@@ -211,7 +211,7 @@ public class ServiceInApp : Service<ServiceInApp>
 
     public void ApplePurchaseReply(string product_id, CTE.InAPP_CODE sts)
     {
-        switch ( (CTE.InAPP_CODE)sts )
+        switch ( sts )
         {
           case CTE.InAPP_CODE.PURCHASE_OK:
               delegateFunction(CTE.InAPP_CODE.PURCHASE_OK, product_id);

@@ -66,7 +66,7 @@ public abstract class UISkins : UIButton
 		else
 		{
 			// Passes the stored selection, not view; it must already point at view.
-			if (OnBought != null) OnBought((Data)selected.Data);
+			if (OnBought != null) OnBought(selected.Data);
 			Service<UIPopup>.Instance.Message.text =
 				string.Format("{0}\n\n{1}",
 					view.Data.Description,
@@ -83,13 +83,12 @@ public abstract class UISkins : UIButton
 
 		if (state)
 		{
-			// The Cost is cast to int; BuyItem saves the new balance and refuses when coins are
-			// short.
-			if (Service<CoinsManager>.Instance.BuyItem((int)selected.Data.Cost))
+			// BuyItem saves the new balance and refuses when coins are short.
+			if (Service<CoinsManager>.Instance.BuyItem(selected.Data.Cost))
 			{
 				selected.Data.IsBought = true;
 				selected.Data.Changed();
-				if (OnBought != null) OnBought((Data)selected.Data);
+				if (OnBought != null) OnBought(selected.Data);
 			}
 			else
 			{

@@ -69,7 +69,7 @@ public class UIStore : UIButton
 	{
 		if (code == CTE.InAPP_CODE.PURCHASE_OK)
 		{
-			Service<CoinsManager>.Instance.AddCoins((int)selected.Data.Coins);
+			Service<CoinsManager>.Instance.AddCoins(selected.Data.Coins);
 			Service<CoinsManager>.Instance.Save();
 
 			Service<UIPopup>.Instance.Icon.sprite = selected.Data.Icon;

@@ -66,7 +66,7 @@ public class UISwitchPan : MonoBehaviour
 		//	Proportional gain...
 		while (true)
 		{
-			Vector3 pos = (Vector3)Content.anchoredPosition;
+			Vector3 pos = Content.anchoredPosition;
 
 			float remaining = target - pos.x;
 			
@@ -87,7 +87,7 @@ public class UISwitchPan : MonoBehaviour
 
 			pos.x += remaining * Speed * Time.deltaTime;
 
-			Content.anchoredPosition = (Vector2)pos;
+			Content.anchoredPosition = pos;
 
 			yield return null;
 		}
