@@ -592,11 +592,6 @@ public class INTRASERVICE : MonoBehaviour
     {
         Service<ServiceInApp>.Instance.Init( myCallBack_InApp );
 
-        CTE.STORE_DETAILS Item = new CTE.STORE_DETAILS();
-        Item.descr = string.Empty;
-        Item.currency = string.Empty;
-        Item.price = string.Empty;
-	
         return true;
     }
 

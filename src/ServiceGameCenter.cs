@@ -70,8 +70,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
             UM_Score       remote_score  = SA_Singleton<UM_GameServiceManager>.Instance.GetCurrentPlayerScore(id, UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
             long           score         = 0;
             
-            string         s           = remote_score.ToString();
-            if ( long.TryParse( s, out score ) )
+            if ( long.TryParse( remote_score.ToString(), out score ) )
             {
                 return score;
             }
@@ -82,8 +81,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
             string          key     = PPrefix + id;
             if ( PlayerPrefs.HasKey( key ) )
             {                
-                long    score = (long)PlayerPrefs.GetFloat( key );
-                return score;
+                return (long)PlayerPrefs.GetFloat( key );
             }        
         }
         return 0;
@@ -109,18 +107,14 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
     {
         if ( get_from_remote )
         {
-            float   score;
-
-            score = SA_Singleton<UM_GameServiceManager>.Instance.GetAchievementProgress(id);
-            return score;
+            return SA_Singleton<UM_GameServiceManager>.Instance.GetAchievementProgress(id);
         }
         else
         {
             string     key = PPrefix + id;
             if ( PlayerPrefs.HasKey( key ) )
             {
-                float    score  = PlayerPrefs.GetFloat(key);
-                return score;
+                return PlayerPrefs.GetFloat(key);
             }        
         }
         return 0;

@@ -63,8 +63,7 @@ public class ServiceInApp : Service<ServiceInApp>
             return details; 
         }
 
-        UM_InAppProduct     product = new UM_InAppProduct();        
-        product = SA_Singleton<UM_InAppPurchaseManager>.Instance.GetProductById( id );
+        UM_InAppProduct     product = SA_Singleton<UM_InAppPurchaseManager>.Instance.GetProductById( id );
 
         if ( product != null )
         {

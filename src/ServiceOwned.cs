@@ -70,29 +70,26 @@ public class ServiceOwned : Service<ServiceOwned>
 
     public void CompareItemWithServer(CTE.OWN_TYPE type, string rx_value)
     {
-        string  new_value = string.Empty;
-        new_value = rx_value;
-
         switch ( type )
         {
           case CTE.OWN_TYPE.LEVEL:
-              Debug.Log( "* * * (ServiceOwned) REEDEM 'LEVEL' value: " + new_value );
-              PlayerPrefs.SetString( CTE.PPref.Str_OwnedLevel.ToString(), new_value );
+              Debug.Log( "* * * (ServiceOwned) REEDEM 'LEVEL' value: " + rx_value );
+              PlayerPrefs.SetString( CTE.PPref.Str_OwnedLevel.ToString(), rx_value );
               break;
 
           case CTE.OWN_TYPE.SKIN:
-              Debug.Log( "* * * (ServiceOwned) REEDEM 'SKIN' value: " + new_value );
-              PlayerPrefs.SetString( CTE.PPref.Str_OwnedSkin.ToString(), new_value );
+              Debug.Log( "* * * (ServiceOwned) REEDEM 'SKIN' value: " + rx_value );
+              PlayerPrefs.SetString( CTE.PPref.Str_OwnedSkin.ToString(), rx_value );
               break;
 
           case CTE.OWN_TYPE.INVENTORY:
-              Debug.Log( "* * * (ServiceOwned) REEDEM 'INVENTORY' value: " + new_value );
-              PlayerPrefs.SetString( CTE.PPref.Str_OwnedInventory.ToString(), new_value );
+              Debug.Log( "* * * (ServiceOwned) REEDEM 'INVENTORY' value: " + rx_value );
+              PlayerPrefs.SetString( CTE.PPref.Str_OwnedInventory.ToString(), rx_value );
               break;
 
           case CTE.OWN_TYPE.ATTRIBUTE:
-              Debug.Log( "* * * (ServiceOwned) REEDEM 'ATTRIBUTE' value: " + new_value );
-              PlayerPrefs.SetString( CTE.PPref.Str_OwnedAttribute.ToString(), new_value );
+              Debug.Log( "* * * (ServiceOwned) REEDEM 'ATTRIBUTE' value: " + rx_value );
+              PlayerPrefs.SetString( CTE.PPref.Str_OwnedAttribute.ToString(), rx_value );
               break;
         }
     }
