@@ -7,7 +7,7 @@ public class ServiceLoggly : Service<ServiceLoggly>
     /// <summary>
     /// Your Loggy's Input Token
     /// </summary>
-    public string Token = "YOUR_LOGGLY_TOKEN";
+    public string Token = KEY.Loggly_Token;
 
     /// <summary>
     /// Loggly's input address, {0} being the Token

@@ -50,7 +50,7 @@ public class UIStore : UIButton
 	{
 		// Restores the volume muted before playback, from the saved mute setting with 1 as the
 		// default.
-		AudioListener.volume = PlayerPrefs.GetInt("MuteValue", 1);
+		AudioListener.volume = PlayerPrefs.GetInt(PlayerPrefsKeys.MuteValue, 1);
 
         if (!INTRASERVICE.AdsVideo_IsReady() && firstPurchase != null)
         {
